@@ -137,7 +137,7 @@ namespace ALRALIA
                 if (objProviderInvoker != null)
                 {
                     _context.Response.ContentType = contentType;
-                    ret = t.InvokeMember(action, BindingFlags.InvokeMethod, null, objProviderInvoker, new object[] { parameters }) as string;
+                    ret = t.InvokeMember(action, BindingFlags.InvokeMethod | BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance, null, objProviderInvoker, new object[] { parameters }) as string;
 
                     _context.Response.Write(ret);
                 }
