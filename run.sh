@@ -5,6 +5,7 @@ set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 MONO_PORT=${MONO_PORT:-$((PORT + 1))}
+export MONO_TRACE_LISTENER=${MONO_TRACE_LISTENER:-Console.Error}
 dotnet build -nologo -v q ALRALIA.csproj >&2
 conf=$(mktemp -d)
 cat > "$conf/nginx.conf" <<CONF

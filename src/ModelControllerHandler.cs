@@ -129,7 +129,7 @@ namespace ALRALIA
                     t = Type.GetType(controller);
                 }
 
-                if (t != null)
+                if (t != null && t.Namespace == "ALRALIA.ModelControllers")
                 {
                     objProviderInvoker = Activator.CreateInstance(t);
                 }
@@ -147,7 +147,7 @@ namespace ALRALIA
                 }
 
             }
-            catch { _context.Response.Clear(); _context.Response.StatusCode = 500; }
+            catch (Exception ex) { System.Diagnostics.Trace.TraceError(ex.ToString()); _context.Response.Clear(); _context.Response.StatusCode = 500; }
             finally
             {
                 _completed = true;
