@@ -12,10 +12,8 @@ namespace ALRALIA.ModelControllers
         /// <returns></returns>
         public string Search(NameValueCollection parameters)
         {
-            string docXml = string.Empty;
             Model.EntityDTO ct = new Model.EntityDTO();
-            docXml = ct.ToXml();
-            return docXml;
+            return ct.ToXml();
         }
     }
 }
